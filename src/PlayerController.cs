@@ -56,7 +56,7 @@ public class PlayerController : MonoBehaviour
                 ChangeState(PlayerState.Talking);
             }
             else
-                if (!endGame)
+                if (!endGame && !end)
             {
                 if (Input.GetButtonDown("Fire1"))
                 {
