@@ -87,7 +87,7 @@ namespace UnityEngine
             SetInput(new Dictionary<string, float>());
         }
 
-        internal static IEnumerable<Collider2D> Colliders() =>
+        internal static List<Collider2D> Colliders() =>
             scene.Where(g => g.active).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
 
         static List<MonoBehaviour> Behaviours() =>
@@ -107,7 +107,7 @@ namespace UnityEngine
                     body.transform.position = new Vector3(position.x + body3D.velocity.x * Time.deltaTime, position.y + body3D.velocity.y * Time.deltaTime, position.z + body3D.velocity.z * Time.deltaTime);
                 }
             }
-            var colliders = Colliders().ToList();
+            var colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
             foreach (var a in colliders)
             {
@@ -171,7 +171,7 @@ namespace UnityEngine
             }
             try
             {
-                return method?.Invoke(target, method.GetParameters().Length == 0 ? null : args);
+                return method?.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
