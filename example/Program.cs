@@ -125,13 +125,10 @@ public static class Screen
             {
                 screen.AppendLine($"{thing.name} {At(thing.transform.position)} {Bug(bug)}");
             }
-            else if (thing.TryGetComponent(out InstantiatePillar pillar))
-            {
-                others.Add($"{thing.name} {At(thing.transform.position)}{(pillar.triggered ? " pressed" : "")}");
-            }
             else
             {
-                others.Add($"{thing.name} {At(thing.transform.position)}");
+                var pressed = thing.TryGetComponent(out InstantiatePillar pillar) && pillar.triggered;
+                others.Add($"{thing.name} {At(thing.transform.position)}{(pressed ? " pressed" : "")}");
             }
         }
         others.AddRange(UnityEngine.Object.FindObjectsOfType<PlayerCopy>().Select(c => $"{c.gameObject.name} {At(c.transform.position)}"));

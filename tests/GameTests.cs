@@ -36,13 +36,19 @@ public class GameTests
     /// <summary>Plays the lines, reading through whatever the hero has to say before and after each.</summary>
     void Go(params string[] lines)
     {
-        foreach (var line in lines.Prepend("wait 0"))
+        Read();
+        foreach (var line in lines)
         {
             Play(line);
-            while (hero.playerState == PlayerState.Talking && hero.stringToSay.Count > 0)
-            {
-                Play("Submit");
-            }
+            Read();
+        }
+    }
+
+    void Read()
+    {
+        while (hero.playerState == PlayerState.Talking && hero.stringToSay.Count > 0)
+        {
+            Play("Submit");
         }
     }
 

@@ -97,14 +97,11 @@ namespace UnityEngine
         {
             foreach (var body in scene.Where(g => g.active).SelectMany(g => g.components).ToList())
             {
-                var position = body.transform.position;
-                if (body is Rigidbody2D body2D)
+                var velocity = body is Rigidbody2D body2D ? new Vector3(body2D.velocity.x, body2D.velocity.y, 0) : (body as Rigidbody)?.velocity;
+                if (velocity is Vector3 v)
                 {
-                    body.transform.position = new Vector3(position.x + body2D.velocity.x * Time.deltaTime, position.y + body2D.velocity.y * Time.deltaTime, position.z);
-                }
-                else if (body is Rigidbody body3D)
-                {
-                    body.transform.position = new Vector3(position.x + body3D.velocity.x * Time.deltaTime, position.y + body3D.velocity.y * Time.deltaTime, position.z + body3D.velocity.z * Time.deltaTime);
+                    var position = body.transform.position;
+                    body.transform.position = new Vector3(position.x + v.x * Time.deltaTime, position.y + v.y * Time.deltaTime, position.z + v.z * Time.deltaTime);
                 }
             }
             var colliders = Colliders();
