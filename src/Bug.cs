@@ -18,6 +18,8 @@ public class Bug : MonoBehaviour
     public bool changeStateProblem;
     public bool canAddForce;
     bool moving;
+    bool openBarPressed;
+    bool openBarDown;
 
     [Space(10)]
     public bool firstWaterWell;
@@ -56,6 +58,10 @@ public class Bug : MonoBehaviour
 
     private void Update()
     {
+        if (Input.GetButtonDown("OpenBar"))
+        {
+            openBarPressed = true;
+        }
         if (canAddForce)
         {
             // Exact float equality, so the block only counts as placed when its x and y match the
@@ -74,6 +80,15 @@ public class Bug : MonoBehaviour
     }
 
     /// <summary>
+    /// A press of the open-bar button, read in a frame, counts for the next physics step only.
+    /// </summary>
+    private void FixedUpdate()
+    {
+        openBarDown = openBarPressed;
+        openBarPressed = false;
+    }
+
+    /// <summary>
     /// Stay rather than Enter, so the open-bar button and a pending push are checked every physics
     /// step while the player stands in range.
     /// </summary>
@@ -83,7 +98,7 @@ public class Bug : MonoBehaviour
         {
             // The Interacting check is covered by the Idle check; only an idle player can open the
             // fix bar.
-            if (GameManager.instance.player.playerState != PlayerState.Interacting && Input.GetButtonDown("OpenBar") && GameManager.instance.player.playerState == PlayerState.Idle)
+            if (GameManager.instance.player.playerState != PlayerState.Interacting && openBarDown && GameManager.instance.player.playerState == PlayerState.Idle)
             {
                 GameManager.instance.player.Interact();
                 GameManager.instance.player.bugSelected = this;

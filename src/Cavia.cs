@@ -2,17 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Update calls members that are never assigned in the code shown, so this component expects them
-/// to be set before it is enabled.
+/// Update uses members that no code assigns, so this component expects them to be set in the
+/// inspector before it is enabled.
 /// </summary>
 public class Cavia : MonoBehaviour
 {
 
-    GameObject player;
-    Vector3 newScale;
+    public GameObject player;
+    public Vector3 newScale;
     Quaternion rotation;
-    Rigidbody rigidbody;
-    Vector3 direction;
+    public Rigidbody rigidbody;
+    public Vector3 direction;
 
     bool isAlive;
 

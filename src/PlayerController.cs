@@ -142,7 +142,7 @@ public class PlayerController : MonoBehaviour
 
             // Removing after the display means a line stays up until Submit; the next frame shows
             // the next one.
-            if(Input.GetButtonDown("Submit")) {
+            if(Input.GetButtonDown("Submit") && stringToSay.Count > 0) {
                 stringToSay.RemoveAt(0);
             }
         }

@@ -271,6 +271,13 @@ public class GameTests
         Go("Horizontal 1 1.8", "Horizontal 1 0.4", "Horizontal 1 0.4", "OpenBar", "Vertical -1", "Vertical -1", "Vertical -1", "Submit", "wait 3");
         Assert.True(level.ui.winPanel.activeSelf);
         Assert.Equal(new[] { "Alive" }, level.bugs["Boss"].bossAnim.triggers);
+        // Submit with nothing left to say removes nothing and throws nothing.
+        var errors = new System.IO.StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(errors);
+        Play("Submit");
+        System.Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
         Play("wait 7");
         Assert.True(Host.Quit);
     }

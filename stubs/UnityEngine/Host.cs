@@ -46,7 +46,7 @@ namespace UnityEngine
             Quit = false;
         }
 
-        /// <summary>One frame: Start, the physics step with its trigger messages, Update, coroutines, then Destroy.</summary>
+        /// <summary>One frame: Start, the physics step (FixedUpdate, then trigger messages), Update, coroutines, then Destroy.</summary>
         public static void Frame()
         {
             time += Time.deltaTime;
@@ -95,6 +95,10 @@ namespace UnityEngine
 
         static void PhysicsStep()
         {
+            foreach (var behaviour in Behaviours().Where(b => b.started))
+            {
+                Send(behaviour, "FixedUpdate");
+            }
             foreach (var body in scene.Where(g => g.active).SelectMany(g => g.components).ToList())
             {
                 var velocity = body is Rigidbody2D body2D ? new Vector3(body2D.velocity.x, body2D.velocity.y, 0) : (body as Rigidbody)?.velocity;
