@@ -24,10 +24,9 @@ public class Spawn : MonoBehaviour
         // 101 steps from alpha 1.0 to 0.0, each waiting at least 0.01s, so each fade takes at
         // least about one second.
         for (float i = 100; i >= 0; i--) {
-            var o = i / 100;
-            Color s = Color.black;
-            s.a = o;
-            panel.color = s;
+            Color color = Color.black;
+            color.a = i / 100;
+            panel.color = color;
             yield return new WaitForSeconds(.01f);
         }
         // Credits stay visible for about 5.5 seconds in total before the panel fades back to
@@ -36,10 +35,9 @@ public class Spawn : MonoBehaviour
         yield return new WaitForSeconds(.5f);
 
         for (float i = 0; i <= 100; i++) {
-            var o = i / 100;
-            Color s = Color.black;
-            s.a = o;
-            panel.color = s;
+            Color color = Color.black;
+            color.a = i / 100;
+            panel.color = color;
             yield return new WaitForSeconds(0.01f);
         }
         // Credits are hidden only once the panel is fully opaque, so the switch happens behind
@@ -47,10 +45,9 @@ public class Spawn : MonoBehaviour
         credits.SetActive(false);
         yield return new WaitForSeconds(1f);
         for (float i = 0; i <= 100; i++) {
-            var o = i / 100;
-            Color s = Color.white;
-            s.a = o;
-            promo.color = s;
+            Color color = Color.white;
+            color.a = i / 100;
+            promo.color = color;
             yield return new WaitForSeconds(0.01f);
         }
         yield return new WaitForSeconds(3);
@@ -58,19 +55,17 @@ public class Spawn : MonoBehaviour
         // The promo image fades out while the panel is still black, so only the promo is seen to
         // change.
         for (float i = 100; i >= 0; i--) {
-            var o = i / 100;
-            Color s = Color.white;
-            s.a = o;
-            promo.color = s;
+            Color color = Color.white;
+            color.a = i / 100;
+            promo.color = color;
             yield return new WaitForSeconds(0.01f);
         }
         yield return new WaitForSeconds(.5f);
 
         for (float i = 100; i >= 0; i--) {
-            var o = i / 100;
-            Color s = Color.black;
-            s.a = o;
-            panel.color = s;
+            Color color = Color.black;
+            color.a = i / 100;
+            panel.color = color;
             yield return new WaitForSeconds(0.01f);
         }
 
