@@ -279,11 +279,10 @@ public class Bug : MonoBehaviour
     {
         if (direction == Vector2.up)
         {
-            RaycastHit2D[] hit;
-            hit = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
-            for (int i = 0; i < hit.Length; i++)
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
+            for (int i = 0; i < hits.Length; i++)
             {
-                if (hit[i].collider.gameObject != this.gameObject)
+                if (hits[i].collider.gameObject != this.gameObject)
                 {
                     return;
                 }
@@ -296,11 +295,10 @@ public class Bug : MonoBehaviour
 
         if (direction == Vector2.down)
         {
-            RaycastHit2D[] hit;
-            hit = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
-            for (int i = 0; i < hit.Length; i++)
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
+            for (int i = 0; i < hits.Length; i++)
             {
-                if (hit[i].collider.gameObject != this.gameObject)
+                if (hits[i].collider.gameObject != this.gameObject)
                 {
                     return;
                 }
@@ -313,11 +311,10 @@ public class Bug : MonoBehaviour
 
         if (direction == Vector2.left)
         {
-            RaycastHit2D[] hit;
-            hit = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
-            for (int i = 0; i < hit.Length; i++)
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
+            for (int i = 0; i < hits.Length; i++)
             {
-                if (hit[i].collider.gameObject != this.gameObject)
+                if (hits[i].collider.gameObject != this.gameObject)
                 {
                     return;
                 }
@@ -330,11 +327,10 @@ public class Bug : MonoBehaviour
 
         if (direction == Vector2.right)
         {
-            RaycastHit2D[] hit;
-            hit = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
-            for (int i = 0; i < hit.Length; i++)
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y), direction, 1.5f);
+            for (int i = 0; i < hits.Length; i++)
             {
-                if (hit[i].collider.gameObject != this.gameObject)
+                if (hits[i].collider.gameObject != this.gameObject)
                 {
                     return;
                 }
