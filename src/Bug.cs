@@ -393,13 +393,13 @@ public class Bug : MonoBehaviour
         {
             done = true;
             trigger.enabled = false;
-            Instantiate(GameManager.instance.particle, new Vector3(transform.position.x, transform.position.y, -5), Quaternion.Euler(0, 0, 0));
+            Instantiate(GameManager.instance.particle, new Vector3(transform.position.x, transform.position.y, -5), Quaternion.identity);
 
             // Only one flag of a chain is handled, so an object marked with several flags plays
             // only the first matching dialogue.
             if (firstWaterWell)
             {
-                GameManager.instance.player.rb.velocity = new Vector2(0, 0);
+                GameManager.instance.player.rb.velocity = Vector2.zero;
                 GameManager.instance.player.AddNewFix();
                 GameManager.instance.player.stringToSay.Add("Now that’s a well where you can fall in!");
                 GameManager.instance.player.stringToSay.Add("What’s that thing in the bucket?");

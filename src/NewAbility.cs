@@ -24,7 +24,7 @@ public class NewAbility : MonoBehaviour
     {
         if(collision.gameObject.tag == "Player")
         {
-            GameManager.instance.player.rb.velocity = new Vector2(0, 0);
+            GameManager.instance.player.rb.velocity = Vector2.zero;
             GameManager.instance.player.AddNewFix();
             for(int i = 0; i < message.Count; i++) {
                 GameManager.instance.player.stringToSay.Add(message[i]);

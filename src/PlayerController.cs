@@ -62,7 +62,7 @@ public class PlayerController : MonoBehaviour
                 {
                     ChangeState(PlayerState.Powering);
                     UIManager.uIInstance.OpenPowers();
-                    rb.velocity = new Vector2(0, 0);
+                    rb.velocity = Vector2.zero;
                 }
                 else
                 {
@@ -209,7 +209,7 @@ public class PlayerController : MonoBehaviour
 
     public void Interact()
     {
-        rb.velocity = new Vector2(0, 0);
+        rb.velocity = Vector2.zero;
         UIManager.uIInstance.OpenInteractions();
         ChangeState(PlayerState.Interacting);
     }

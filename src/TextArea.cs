@@ -18,7 +18,7 @@ public class TextArea : MonoBehaviour
             // progress.
             if (finalText) {
                 // The hero is stopped before the lines are queued.
-                GameManager.instance.player.rb.velocity = new Vector2(0, 0);
+                GameManager.instance.player.rb.velocity = Vector2.zero;
                 // Fewer than five active commands selects the first line.
                 if (UIManager.uIInstance.activeCommands.Count < 5) {
                     GameManager.instance.player.stringToSay.Add("A dead boss? I don’t have the knowledge to fix this, I don’t even want to do it but… let’s see if I find something behind");
@@ -30,7 +30,7 @@ public class TextArea : MonoBehaviour
                 Destroy(gameObject);
                 return;
             }
-            GameManager.instance.player.rb.velocity = new Vector2(0, 0);
+            GameManager.instance.player.rb.velocity = Vector2.zero;
             // Messages are queued in list order, and an empty list queues nothing.
             for(int x = 0; x < messages.Count; x++) {
                 GameManager.instance.player.stringToSay.Add(messages[x]);

@@ -14,6 +14,7 @@ namespace UnityEngine
             this.y = y;
         }
 
+        public static Vector2 zero => default;
         public static Vector2 up => new Vector2(0, 1);
         public static Vector2 down => new Vector2(0, -1);
         public static Vector2 left => new Vector2(-1, 0);
@@ -43,7 +44,6 @@ namespace UnityEngine
         public Vector3 eulerAngles;
 
         public static Quaternion identity => default;
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
     }
 
     public struct Color
