@@ -56,13 +56,7 @@ namespace UnityEngine
                 Send(behaviour, "Start");
             }
             PhysicsStep();
-            foreach (var behaviour in Behaviours().Where(b => b.started))
-            {
-                if (behaviour.enabled && behaviour.gameObject.active)
-                {
-                    Send(behaviour, "Update");
-                }
-            }
+            SendToStarted("Update");
             foreach (var routine in routines.ToList())
             {
                 if (routine.owner.Gone || !routine.owner.gameObject.active)
@@ -90,15 +84,24 @@ namespace UnityEngine
         internal static List<Collider2D> Colliders() =>
             scene.Where(g => g.active).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
 
+        /// <summary>Sends the message to each started behaviour that is still enabled and active when its turn comes.</summary>
+        static void SendToStarted(string message)
+        {
+            foreach (var behaviour in Behaviours().Where(b => b.started))
+            {
+                if (behaviour.enabled && behaviour.gameObject.active)
+                {
+                    Send(behaviour, message);
+                }
+            }
+        }
+
         static List<MonoBehaviour> Behaviours() =>
             scene.Where(g => g.active).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         static void PhysicsStep()
         {
-            foreach (var behaviour in Behaviours().Where(b => b.started))
-            {
-                Send(behaviour, "FixedUpdate");
-            }
+            SendToStarted("FixedUpdate");
             foreach (var body in scene.Where(g => g.active).SelectMany(g => g.components).ToList())
             {
                 var velocity = body is Rigidbody2D body2D ? new Vector3(body2D.velocity.x, body2D.velocity.y, 0) : (body as Rigidbody)?.velocity;
